@@ -1,0 +1,31 @@
+using Rendario.Applications.Perseus.ServiceLogger;
+
+namespace Rendario.Stitching.Types.Logging
+{
+    public class AppStitchLogger : AppCommonServiceLogger
+    {
+        public AppStitchLogger(string category) : base(category)
+        {
+        }
+
+        protected override string GetMessage(MethodLogEntry methodInformation)
+        {
+            return TextBasedStitchLogger.GetMethodCallSignature(methodInformation);
+        }
+    }
+
+    public class DebugStitchLogger : TextBasedStitchLogger
+    {
+        public DebugStitchLogger() : base("Debug Stitch Logger")
+        {
+        }
+
+        protected override void WriteToLog(string logEntry)
+        {
+        }
+
+        protected override void CloseLogger()
+        {
+        }
+    }
+}

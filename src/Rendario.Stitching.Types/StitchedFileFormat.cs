@@ -1,0 +1,9 @@
+namespace Rendario.Stitching.Types
+{
+    public enum StitchedFileFormat
+    {
+        HDView, 
+        Tiff,
+        Raw
+    }
+}

@@ -1,0 +1,10 @@
+namespace Rendario.Stitching.Types
+{
+    public enum TilePositioningMethod
+    {
+        Unaligned,
+        Calculated,
+        Manual,
+        Unknown
+    }
+}

@@ -1,0 +1,8 @@
+namespace Rendario.Stitching.Types
+{
+    public enum TileRegistrationMethod
+    {
+        Algorithm, 
+        Manual
+    }
+}
