@@ -4,7 +4,6 @@ using Rendario.Stitching.Types;
 using System.Runtime.Serialization;
 using System.Xml;
 using System.IO;
-using Rendario.Applications.Perseus.ServiceLogger;
 
 namespace Rendario.Stitching.Types
 {

@@ -1,4 +1,3 @@
-using Rendario.Applications.Perseus.ServiceLogger;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

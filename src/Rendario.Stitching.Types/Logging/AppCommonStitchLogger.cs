@@ -18,6 +18,11 @@ namespace Rendario.Stitching.Types.Logging
             EnableExceptionsOnlyFilter = false;
         }
 
+        public AppCommonStitchLogger(string loggingCategory) : this()
+        {
+            LoggingCategory = loggingCategory;
+        }
+
         public bool Enabled { get; set; }
 
         public string Name { get; set; }
@@ -64,7 +69,7 @@ namespace Rendario.Stitching.Types.Logging
         {
             if (!EnableExceptionsOnlyFilter)
             {
-                String message = TextBasedStitchLogger.GetMethodCallSignature(methodInformation);
+                String message = GetMessage(methodInformation);
 
                 String orginator = GetOrginator(methodInformation);
 
@@ -79,6 +84,11 @@ namespace Rendario.Stitching.Types.Logging
             String orginator = GetOrginator(exceptionInformation);
 
             Log.WriteException(message, LoggingCategory, orginator, exceptionInformation.Exception);
+        }
+
+        protected virtual string GetMessage(MethodLogEntry methodInformation)
+        {
+            return TextBasedStitchLogger.GetMethodCallSignature(methodInformation);
         }
     }
 }

@@ -1,8 +1,6 @@
-using Rendario.Applications.Perseus.ServiceLogger;
-
 namespace Rendario.Stitching.Types.Logging
 {
-    public class AppStitchLogger : AppCommonServiceLogger
+    public class AppStitchLogger : AppCommonStitchLogger
     {
         public AppStitchLogger(string category) : base(category)
         {

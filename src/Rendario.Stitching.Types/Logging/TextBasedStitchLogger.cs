@@ -1,14 +1,13 @@
 using System;
 using System.Globalization;
 using System.Text;
-using Rendario.Applications.Perseus.ServiceLogger;
 
 namespace Rendario.Stitching.Types.Logging
 {
     /// <summary>
     /// Logger that writes the log entries to a text-based format.
     /// </summary>
-    public abstract class TextBasedStitchLogger : IServiceLogger
+    public abstract class TextBasedStitchLogger : IStitchLogger
     {
         #region Enums
         /// <summary>
