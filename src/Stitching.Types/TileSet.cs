@@ -385,7 +385,7 @@ namespace Rendario.Stitching.Types
 		/// <returns>The new tile</returns>
 		public Tile AddNewTile(int row, int column)
 		{
-			Tile newTile = new Tile(row, column, TileSize, "filename", this);
+			Tile newTile = new Tile(row, column, TileSize, CreateTileFileName(DefaultTileFileNameFormat, row, column), this);
 			newTile.ImageSize = TileSize;
 			Tiles.Add(newTile);
 			return newTile;

@@ -143,6 +143,8 @@ namespace Rendario.Stitching.Types
 		{
 			int minRow = 0, maxRow = MaximumRowIndex;
 			int minColumn = 0, maxColumn = MaximumColumnIndex;
+			int moveX = left ? newColumns - NumberOfColumns : 0;
+			int moveY = up ? newRows - NumberOfRows : 0;
 			if (newRows < NumberOfRows)
 			{
 				if (up)
@@ -165,6 +167,13 @@ namespace Rendario.Stitching.Types
 				{
 					innerCollection.Remove(allKeys[i]);
 				}
+			}
+			var keptTiles = innerCollection.Values.ToList();
+			innerCollection.Clear();
+			foreach (Tile tile in keptTiles)
+			{
+				tile.Move(moveX, moveY);
+				innerCollection.Add(tile.TileKey, tile);
 			}
 			MaximumColumnIndex = newColumns - 1;
 			MaximumRowIndex = newRows - 1;

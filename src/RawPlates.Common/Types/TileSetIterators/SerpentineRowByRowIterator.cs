@@ -13,6 +13,7 @@ namespace Rendario.Stitching.Types.TileSetIterators
         {
             CurrentRow = TileCollection.MinimumRowIndex;
             CurrentColumn = TileCollection.MinimumColumnIndex;
+            isMovingBackward = false;
         }
 
         protected override bool MoveToNextPosition()
