@@ -20,6 +20,7 @@ namespace Rendario.Stitching.Types.Logging
 
         protected override void WriteToLog(string logEntry)
         {
+            System.Diagnostics.Debug.WriteLine(logEntry);
         }
 
         protected override void CloseLogger()

@@ -371,6 +371,7 @@ namespace Rendario.Stitching.Types.Logging
 
         private static void WriteLogFailureToDebug(IStitchLogger logger, string message, Exception ex)
         {
+            System.Diagnostics.Debug.WriteLine(String.Format("{0} {1}: {2}", message, logger.Name, ex.Message));
         }
 
         #endregion
