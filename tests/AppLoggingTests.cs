@@ -108,7 +108,6 @@ namespace Rendario.Stitching.Types.Tests
             StitchLogging.LogInfo(this, "Blend", "blending");
             StitchLogging.StopSession(false);
             StitchLogging.ReportStitchingStop();
-            StitchLogging.LogInfo(this, "Save", "after the stop");
 
             string first = File.ReadAllText(Path.Combine(folder, LiveLog));
             string second = File.ReadAllText(Path.Combine(otherFolder, LiveLog));
