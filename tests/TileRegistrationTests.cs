@@ -78,6 +78,7 @@ namespace Rendario.Stitching.Types.Tests
             TileRegistrationCollection moved = registrations.CreateMoved(1, 1);
             Assert.True(moved.ContainsRegistration(new TileKey(1, 1), new TileKey(1, 2)));
             Assert.False(moved.ContainsRegistration(A, B));
+            Assert.Equal(new TileKey(1, 2), moved.GetRegistration(new TileKey(1, 2), new TileKey(1, 1)).ReferenceTile);
             TileRegistrationCollection firstRow = registrations.CreateSubCollection(0, 0, 0, 1);
             Assert.Equal(1, firstRow.Count);
             Assert.True(firstRow.ContainsRegistration(B, A));

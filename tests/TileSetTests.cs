@@ -122,6 +122,9 @@ namespace Rendario.Stitching.Types.Tests
             Assert.Equal(9, resized.Count);
             Assert.False(resized.HasTile(0, 0));
             Assert.Equal("Tile_001_001.tif", resized.GetTile(0, 1).ImageFileName);
+            TileSet smaller = tileSet.CreateResizedSet(2, 2, true, false);
+            Assert.Equal(4, smaller.Count);
+            Assert.Equal("Tile_001_002.tif", smaller.GetTile(0, 0).ImageFileName);
 
             TileSetImageCover cover = tileSet.GetCover();
             Assert.Equal("Tile_003_003.tif", cover.Get(new TileKey(2, 2)));

@@ -19,6 +19,8 @@ namespace Rendario.Stitching.Types.Tests
             Assert.Equal(1, results.NumberOfFailedTiles);
             Assert.Equal(1, results.NumberOfErroredTiles);
             Assert.Equal(3, results.NumberOfSuccessfulTiles);
+            results.FailedTiles.Clear();
+            Assert.True(results.HasIssues);
 
             var exception = new TileSetWorkerException(1, 0, new InvalidOperationException("inner", new Exception("deepest")), tileSet.GetTile(0, 1));
             TileSetWorkerResults error = TileSetWorkerResults.CreateError(exception, "failed", 2, "details");

@@ -122,8 +122,8 @@ namespace Rendario.Stitching.Types
 					return true;
 				}
 
-				// Failed tiles?
-				if (this.NumberOfFailedTiles > 0)
+				// Failed or errored tiles?
+				if (this.NumberOfFailedTiles > 0 || this.NumberOfErroredTiles > 0)
 				{
 					return true;
 				}

@@ -258,6 +258,7 @@ namespace Rendario.Stitching.Types
             copy.Tile = this.Tile.GetMoved(moveX, moveY);
             copy.ReferenceTile = this.ReferenceTile.GetMoved(moveX, moveY);
             copy.Key = new TileRegistrationKey(copy.ReferenceTile, copy.Tile);
+            copy.Inverse = CreateInverse(copy);
             return copy;
         }
 

@@ -90,7 +90,8 @@ namespace Rendario.Stitching.Types
 			{
 				var newTile = new Tile(enumerator.Current);
 				newTile.Move(moveX, moveY);
-				resizedCollection.Add(newTile);
+				if (resizedCollection.IsRowColumnInRange(newTile.Row, newTile.Column))
+					resizedCollection.Add(newTile);
 			}
 			return resizedCollection;
 		}

@@ -67,8 +67,14 @@ namespace Rendario.Stitching.Types
         [DataMemberAttribute]
         public Rectangle TileLayerViewRect { get; set; }
 
-        [DataMemberAttribute]
         public System.Drawing.Drawing2D.Matrix Scaling { get; set; }
+
+        [DataMemberAttribute]
+        private float[] ScalingElements
+        {
+            get { return Scaling == null ? null : Scaling.Elements; }
+            set { Scaling = value == null ? null : new System.Drawing.Drawing2D.Matrix(value[0], value[1], value[2], value[3], value[4], value[5]); }
+        }
 
         [DataMemberAttribute]
         public string ProjectLocation { get; set; }
