@@ -89,7 +89,7 @@ namespace Rendario.Stitching.Types.Logging
 
         #endregion //Properties
 
-        #region IServiceLogger Members
+        #region IStitchLogger Members
         public bool Enabled { get; set; }
 
         public string Name { get; set; }
@@ -163,7 +163,7 @@ namespace Rendario.Stitching.Types.Logging
         protected abstract void WriteToLog(string logEntry);
 
         protected abstract void CloseLogger();
-        #endregion //IServiceLogger Members
+        #endregion //IStitchLogger Members
 
         private string BuildCompositeMessage(params string[] parts)
         {
