@@ -84,11 +84,9 @@ namespace Rendario.Stitching.Types
 			var resizedCollection = new TileCollection(newRows, newColumns);
 			int moveX = left ? (newColumns - (MaximumColumnIndex + 1)) : 0;
 			int moveY = up ? (newRows - (MaximumRowIndex + 1)) : 0;
-			var enumerator = GetEnumerator();
-			enumerator.Reset();
-			while (enumerator.MoveNext())
+			foreach (Tile tile in this)
 			{
-				var newTile = new Tile(enumerator.Current);
+				var newTile = new Tile(tile);
 				newTile.Move(moveX, moveY);
 				if (resizedCollection.IsRowColumnInRange(newTile.Row, newTile.Column))
 					resizedCollection.Add(newTile);

@@ -1,5 +1,4 @@
 using Rendario.Imaging;
-using Rendario.Stitching.Types;
 using Maps.Common.Utils;
 
 namespace Rendario.Stitching.Types

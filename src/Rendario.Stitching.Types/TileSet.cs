@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using Rendario.Stitching.Types;
 using System.Runtime.Serialization;
 using System.Xml;
 using System.IO;
@@ -207,7 +206,7 @@ namespace Rendario.Stitching.Types
 		/// </summary>
 		public TileSet CreateEmptyCopy()
 		{
-			TileSet result = new TileSet(this.Rows, this.Columns)
+			return new TileSet(this.Rows, this.Columns)
 			{
 				OverlapX = this.OverlapX,
 				OverlapY = this.OverlapY,
@@ -220,7 +219,6 @@ namespace Rendario.Stitching.Types
 					this.tileCollection.MaximumRowIndex,
 					this.tileCollection.MaximumColumnIndex)
 			};
-			return result;
 		}
 
 		/// <summary>
@@ -369,8 +367,7 @@ namespace Rendario.Stitching.Types
 
 		private static string CreateTileFileName(string tileFilenameFormat, int row, int col)
 		{
-			string tileFilename = String.Format(tileFilenameFormat, row + 1, col + 1);
-			return tileFilename;
+			return String.Format(tileFilenameFormat, row + 1, col + 1);
 		}
 
 		/// <summary>

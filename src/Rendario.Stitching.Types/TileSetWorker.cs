@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using static Rendario.Stitching.Types.TileSetWorkerResults;
 
 namespace Rendario.Stitching.Types
 {

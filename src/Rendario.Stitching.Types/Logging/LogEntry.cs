@@ -119,8 +119,7 @@ namespace Rendario.Stitching.Types.Logging
             Arguments = arguments;
             if (arguments == null)
             {
-                Object[] args = new Object[1];
-                Arguments = args;
+                Arguments = new Object[1];
             }
         }
 

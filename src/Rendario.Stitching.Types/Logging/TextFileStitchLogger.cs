@@ -10,8 +10,7 @@ namespace Rendario.Stitching.Types.Logging
         {
             Name = "Text File StitchLogger";
             OutputFile = outputFile;
-            var sw = new StreamWriter(outputFile, appendIfExisting) {AutoFlush = true};
-            Stream = sw;
+            Stream = new StreamWriter(outputFile, appendIfExisting) {AutoFlush = true};
         }
     }
 }
