@@ -64,6 +64,7 @@ namespace Rendario.Stitching.Types.Tests
             StitchLogging.Detach("Text File StitchLogger");
             StitchLogging.Detach("Debug Stitch Logger");
             Assert.Empty(StitchLogging.Listeners);
+            Assert.Equal(new object[] { null, 3, "x" }, LogEntry.CombineArguments(null, 3, "x"));
         }
 
         [Fact]

@@ -29,7 +29,10 @@ namespace Rendario.Stitching.Types.Tests
             tile.PositioningDetails.SetToManualAndPin(5, 6);
             Assert.Equal(new PointF(5, 6), tile.Position);
             Assert.True(tile.PositioningDetails.IsPinnedPosition);
+            tile.PositioningDetails.Error = 0.25;
+            tile.PositioningDetails.Confidence = 0.75;
             Tile copy = new Tile(tile);
+            Assert.Equal(new[] { 0.25, 0.75 }, new[] { copy.PositioningDetails.Error, copy.PositioningDetails.Confidence });
 
             tileSet.ResetTilePositions();
             Assert.Equal(new PointF(1, 2), tile.Position);

@@ -64,7 +64,9 @@ namespace Rendario.Stitching.Types.Tests
             Assert.Throws<ArgumentException>(() => tileSet.AddNewTile(0, 0));
             Assert.Throws<ArgumentException>(() => tileSet.GetTile(0, 0).ImageFileName = null);
             Assert.Throws<InvalidDataException>(() =>
-                tileSet.AddOrUpdateTile(0, 0, new Size(10, 10), "a.tif", Path.Combine("elsewhere", "a.tif")));
+                tileSet.AddOrUpdateTile(0, 0, new Size(12, 12), "a.tif", Path.Combine("elsewhere", "a.tif")));
+            Assert.Equal("Tile_001_001.tif", tileSet.GetTile(0, 0).ImageFileName);
+            Assert.Equal(new Size(10, 10), tileSet.GetTile(0, 0).ImageSize);
         }
 
         [Fact]

@@ -176,6 +176,8 @@ namespace Rendario.Stitching.Types
 			this.IsValidPosition = source.IsValidPosition;
             this.IsPinnedPosition = source.IsPinnedPosition;
             this.RequiresManualCorrection = source.RequiresManualCorrection;
+            this.Error = source.Error;
+            this.Confidence = source.Confidence;
         }
 
         public string ToDiagnosticString()

@@ -402,12 +402,14 @@ namespace Rendario.Stitching.Types
 			if (tileCollection.HasTileAt(tileKey))
 			{
 				tile = tileCollection[tileKey];
-				tile.ImageSize = tileImageSize;
+				string oldImageFileName = tile.ImageFileName;
 				tile.ImageFileName = tileImageName;
 				if (tile.ImageFileFullPath != tileImageFullPath)
 				{
+					tile.ImageFileName = oldImageFileName;
 					throw new InvalidDataException(String.Format("Image file path '{0}' doesn't match tile set's image folder '{1}'", tileImageFullPath, TileImageFolder));
 				}
+				tile.ImageSize = tileImageSize;
 			}
 			else
 			{

@@ -50,7 +50,7 @@ namespace Rendario.Stitching.Types.Logging
         /// <returns></returns>
         static public Object[] CombineArguments(Object argument, params Object[] arguments)
         {
-            if (argument == null || arguments.Length == 0)
+            if (arguments == null || arguments.Length == 0)
             {
                 return new Object[] { argument };
             }
